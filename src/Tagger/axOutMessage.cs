@@ -1,0 +1,52 @@
+namespace axAgent.Tagger
+{
+	/// <summary>
+	/// Summary description for axOutMessage.
+	/// </summary>
+	public class axOutMessage : System.Collections.IEnumerable
+	{
+		private System.Collections.ArrayList m_arrAnswerList = new System.Collections.ArrayList();
+		private System.Collections.Hashtable m_hashAnswerKeys = new System.Collections.Hashtable();
+
+		public axOutMessage()
+		{
+		}
+
+		public void Add(axAgent.Responder.axAnswer objAnswer)
+		{
+			this.m_arrAnswerList.Add(objAnswer);
+		}
+
+		public System.Collections.IEnumerator GetEnumerator()
+		{
+			return m_arrAnswerList.GetEnumerator();
+		}
+
+		/// <summary>
+		/// Returns true when this key was already kept with an equal or higher score; otherwise
+		/// records the new score and returns false. Example: key 3 kept at 70, a later 80 replaces
+		/// it, a later 60 is reported as already added.
+		/// </summary>
+		public bool IsAlreadyAdded(int nKey, int nScore)
+		{
+			if (!m_hashAnswerKeys.ContainsKey(nKey))
+			{
+				m_hashAnswerKeys.Add(nKey, nScore);
+			}
+			else
+			{	
+				int nScore1 = (int) m_hashAnswerKeys[nKey];
+				if (nScore1 < nScore)
+				{
+					m_hashAnswerKeys.Remove(nKey);
+					m_hashAnswerKeys.Add(nKey, nScore);
+				}
+				else
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+	}
+}

@@ -1,0 +1,83 @@
+using System;
+
+namespace axAgent.Tagger
+{
+	public class axPreTokeniser
+	{
+		public static  char[] PUNCT = {'!','"' , '£', '$', '%' , '^', '&', '*', '(',')', '_' ,'+', '=', '#', '{', '}', '[' ,']', ':','/','?',',' ,'\t' ,'\n' ,'\r'};
+	
+		/// <summary>
+		/// Rebuilds the line with single spaces around tokens, except that a ",", "." or "-"
+		/// directly followed by a non-space keeps its following token attached. Example: "3.5"
+		/// stays joined, while "end. Next" becomes " end . Next".
+		/// </summary>
+		public static string Tokenise(string line)
+		{
+			axTokens tokens = new axTokens(line, PUNCT);
+			System.Collections.IEnumerator itorToke = tokens.GetEnumerator();
+			string currToken = " ";
+			string prevToken = " ";
+			bool isSpecial = false;
+			string tokenisedLine =  "";
+			
+			while (itorToke.MoveNext())
+			{
+				prevToken = currToken;
+				string wordTmp = (string) itorToke.Current;
+				currToken = wordTmp;
+						
+				if( prevToken == ",") 
+				{
+					if( Char.IsWhiteSpace(currToken[0])) 
+					{
+						prevToken = " " + prevToken;
+					}
+					else 
+					{
+						isSpecial = true;
+					}
+				}
+				else if( prevToken == ".") 
+				{
+					if( Char.IsWhiteSpace(currToken[0])) 
+					{
+						prevToken = " " + prevToken;
+					}
+					else 
+					{
+						isSpecial = true;
+					}
+				}
+				else if( prevToken == "-") 
+				{
+					if( Char.IsWhiteSpace(currToken[0])) 
+					{
+						prevToken = " " + prevToken;
+					}
+					else 
+					{
+						isSpecial = true;
+					}
+				}
+				else 
+				{
+					if( !isSpecial) 
+					{
+						prevToken = " " + prevToken;
+					}
+					isSpecial = false;			
+				}
+				tokenisedLine += prevToken;
+			}
+
+			// Applies the same spacing rule to the final token, which the loop never appended.
+			if( !isSpecial) 
+			{
+				currToken = " " + currToken;
+			}
+			
+			tokenisedLine += currToken;
+			return tokenisedLine;
+		}
+	}
+}
