@@ -70,7 +70,8 @@ namespace axAgent.Responder
 		}
 		
 		/// <summary>
-		/// After FindAnswer this holds the customer's statement, not the FAQ text.
+		/// A FAQ entry's own text; in an answer that FindAnswer puts in a reply, the customer's
+		/// statement.
 		/// </summary>
 		public override string ToString()
 		{

@@ -313,13 +313,14 @@ namespace axAgent.Responder
 			// being added twice in one reply.
 			if (nMaxScore >= nPassingScore && !m_outMsg.IsAlreadyAdded(nFoundIndex, nMaxScore))
 			{
-				// Changes the shared FAQ entry itself: OriginalText now holds the customer's text,
-				// so any later Question or comparison sees the changed value.
-				objAnswerFound.Question = objAnswerFound.OriginalText;
-				objAnswerFound.OriginalText = txtStmt.OriginalText;
-				objAnswerFound.Score = nMaxScore;
+				// The reply gets its own answer, sharing the FAQ entry's concepts: the entry
+				// keeps its own text, and the answer holds the customer's.
+				axAnswer objAnswerOut = new axAnswer(objAnswerFound, objAnswerFound.Answer, objAnswerFound.SType);
+				objAnswerOut.Question = objAnswerFound.OriginalText;
+				objAnswerOut.OriginalText = txtStmt.OriginalText;
+				objAnswerOut.Score = nMaxScore;
 
-				m_outMsg.Add(objAnswerFound);
+				m_outMsg.Add(objAnswerOut);
 				m_currMsg.Processed = true;
 			}
 		}
