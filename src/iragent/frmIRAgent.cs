@@ -579,7 +579,7 @@ namespace iragent
 		{
 			// All data files (settings.bin, log.txt, index.htm) are resolved against the working
 			// directory at startup, not the executable's folder.
-			m_strLocalDir = Directory.GetCurrentDirectory() + "\\" ;
+			m_strLocalDir = Directory.GetCurrentDirectory() + Path.DirectorySeparatorChar ;
 			m_Responder = new axResponder(m_strLocalDir + "settings.bin") ;
 
 			InitNotifyIcon() ;
@@ -989,7 +989,15 @@ namespace iragent
 
 		private void mnuHelpIndex_Click(object sender, System.EventArgs e)
 		{
-			System.Diagnostics.Process.Start(m_strLocalDir + "index.htm") ;
+			// Mono does not hand a document to the desktop, so on Unix xdg-open is asked to open it.
+			if (Environment.OSVersion.Platform == PlatformID.Unix)
+			{
+				System.Diagnostics.Process.Start("xdg-open", "\"" + m_strLocalDir + "index.htm\"") ;
+			}
+			else
+			{
+				System.Diagnostics.Process.Start(m_strLocalDir + "index.htm") ;
+			}
 		}
 
 		private void mnuEmailAccounts_Click(object sender, System.EventArgs e)
