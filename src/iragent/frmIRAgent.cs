@@ -648,9 +648,9 @@ namespace iragent
 				}
 
 				axPop3 pop3 = new axPop3() ;
-				pop3.LogPop3Event += new axAgent.Mail.Pop3LogEventHandler(WriteLogPop3) ;
-				pop3.RecvPop3Event += new axAgent.Mail.Pop3RecvEventHandler(ReceivePop3) ;
-				pop3.ExpPop3Event += new axAgent.Mail.Pop3ExpEventHandler(ExpPop3) ;
+				pop3.LogPop3Event += delegate(string strText) { Invoke(new axAgent.Mail.Pop3LogEventHandler(WriteLogPop3), new object[] { strText }) ; } ;
+				pop3.RecvPop3Event += delegate(object objTag, ArrayList arrMsg) { Invoke(new axAgent.Mail.Pop3RecvEventHandler(ReceivePop3), new object[] { objTag, arrMsg }) ; } ;
+				pop3.ExpPop3Event += delegate(object objTag, Exception expPop) { Invoke(new axAgent.Mail.Pop3ExpEventHandler(ExpPop3), new object[] { objTag, expPop }) ; } ;
 				
 				progStatus.Icon = icoEmails.Icon ;
 				progStatus.Text = "Processing -- " + mailSettings.Name ;
@@ -667,9 +667,9 @@ namespace iragent
 				pop3.Tag		= mailSettings ;
 				
 				// Each account is received on its own background thread so the form stays
-				// responsive. The receive, log and error events are raised by axPop3, and the
-				// handlers update controls directly, so they rely on being marshalled to the UI
-				// thread.
+				// responsive. The receive, log and error events are raised by axPop3 on that
+				// thread, and the handlers update controls and share m_Responder, so each is
+				// marshalled to the UI thread through Invoke above.
 				Thread thread	= new Thread(new ThreadStart(pop3.Receive));
 				thread.IsBackground = true ;
 				thread.Start() ;
