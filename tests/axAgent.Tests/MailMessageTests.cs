@@ -42,6 +42,11 @@ namespace axAgent.Tests
 			Assert.Equal("Password problem", msg.Subject);
 			Assert.Equal("<m1@example.org>", msg.Id);
 			Assert.True(msg.HasFromAddress);
+			axAgent.Responder.axMailSettingsItem account = new axAgent.Responder.axMailSettingsItem();
+			account.OutFrom = "help@example.com";
+			Assert.False(account.Filter(msg));
+			account.OutFrom = "Ann@Example.org";
+			Assert.True(account.Filter(msg));
 
 			Assert.Equal("How do I reset it?\r\n", msg.GetTextParts(true, false, false));
 			Assert.Equal(" Reset = help \r\n", msg.GetTextParts(false, true, false));
