@@ -144,17 +144,14 @@ namespace axAgent.Mail
 			int nIndex = 2;
 			m_hashHeader = ParseHeader(arrLines, ref nIndex);
 
-			StringBuilder sbBody = new StringBuilder();
-			for (; nIndex < arrLines.Length; ++nIndex)
+			for (int i = nIndex; i < arrLines.Length; ++i)
 			{
-				string strLine = arrLines[nIndex];
-				sbBody.Append(strLine.StartsWith("..") ? strLine.Substring(1) : strLine);
-				if (nIndex < arrLines.Length - 1)
+				if (arrLines[i].StartsWith(".."))
 				{
-					sbBody.Append("\r\n");
+					arrLines[i] = arrLines[i].Substring(1);
 				}
 			}
-			m_strBody = sbBody.ToString();
+			m_strBody = String.Join("\r\n", arrLines, nIndex, arrLines.Length - nIndex);
 
 			m_strId = GetHeader(m_hashHeader, "message-id");
 			m_strSubject = GetHeader(m_hashHeader, "subject");
