@@ -610,7 +610,10 @@ namespace iragent
 		private void frmIRAgent_Closing(object sender, CancelEventArgs e)
 		{
             // Closing the main form ends the whole application, including any receive threads
-            // still running.
+            // still running. Mono's Application.Exit closes the open forms again, so the handler
+            // comes off first; the tray icon goes while the display is still open.
+            Closing -= new CancelEventHandler(this.frmIRAgent_Closing);
+            icoEmails.Dispose();
             Application.Exit();
 		}
 

@@ -151,7 +151,7 @@ namespace axAgent.Tests
 			}
 			finally
 			{
-				fm.Hide();
+				fm.Close();
 				Directory.SetCurrentDirectory(strOld);
 			}
 		}
