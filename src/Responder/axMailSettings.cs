@@ -196,11 +196,15 @@ namespace axAgent.Responder
 			}
 		}
 
+		/// <summary>
+		/// The forward address as typed, handed out in angle brackets, as axMailMessage keeps
+		/// the address of a received From.
+		/// </summary>
 		public string ForwardTo
 		{
 			get
 			{
-				return m_strForwardTo;
+				return "<" + m_strForwardTo + ">";
 			}
 			set
 			{

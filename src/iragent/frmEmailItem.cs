@@ -605,7 +605,7 @@ namespace iragent
 			chkContentHtml.Checked = item.ContentHtml;
 			chkContentBinary.Checked = item.ContentBinary;
 			chkForward.Checked = item.Forward;
-			txtForwardTo.Text = item.ForwardTo;
+			txtForwardTo.Text = item.ForwardTo.Trim('<', '>');
 			txtForwardToName.Text = item.ForwardToName;
 			chkDefault.Checked = item.Default;
 			txtDefaultMsg.Text = item.DefaultMsg;

@@ -130,6 +130,10 @@ namespace axAgent.Tests
 			account.InUsername = account.OutUsername = "agent";
 			account.InPassword = account.OutPassword = "secret";
 			account.OutAuthentication = true;
+			account.Forward = true;
+			account.ForwardTo = "boss@example.com";
+			account.ForwardToName = "Boss";
+			responder.RespSettings.LogSmtp = true;
 			responder.MailSettings.Add(account);
 			responder.SaveSettings(Path.Combine(strWork, "settings.bin"));
 
@@ -148,6 +152,9 @@ namespace axAgent.Tests
 				}
 				Assert.Equal("Responded", listEmails.Items[0].SubItems[4].Text);
 				Assert.Equal("No response", listEmails.Items[1].SubItems[4].Text);
+				Assert.Contains("RCPT TO: <boss@example.com>\r\n", fm.Controls.Find("edtLog", true)[0].Text);
+				string strForward = Array.Find(Directory.GetFiles(m_strDir + "sent"), delegate(string strFile) { return File.ReadAllText(strFile).Contains("X-Rcpt-To: boss@example.com\r\n"); });
+				Assert.Contains("To: Boss<boss@example.com>\r\n", File.ReadAllText(strForward));
 			}
 			finally
 			{
