@@ -402,22 +402,29 @@ namespace axAgent.Mail
 				}
 
 				// Called outside the lock; a handler that throws ends up in ExpPop3Event.
-				RecvPop3Event(m_objTag, m_msgList);
+				if (RecvPop3Event != null)
+					RecvPop3Event(m_objTag, m_msgList);
 
 			}
 			catch(Exception e)
 			{
-				ExpPop3Event(m_objTag, e);
+				if (ExpPop3Event != null)
+					ExpPop3Event(m_objTag, e);
 			}
 			finally
 			{
-				if (m_sr != null)
+				// The streams are shared with any other receive on this object, so they are
+				// closed under the same lock that the session holds.
+				lock (this)
 				{
-					m_sr.Close();
-				}
-				if (m_ns != null)
-				{
-					m_ns.Close();
+					if (m_sr != null)
+					{
+						m_sr.Close();
+					}
+					if (m_ns != null)
+					{
+						m_ns.Close();
+					}
 				}
 				if (tc != null)
 				{
@@ -440,7 +447,8 @@ namespace axAgent.Mail
 			else
 			{
 				// Command 1 is PASS, so the log masks it.
-				LogPop3Event((nCmdNum == 1 ? strCmdArray[nCmdNum] + "****\r\n" : strCommandLine) + strResponse + "\r\n");
+				if (LogPop3Event != null)
+					LogPop3Event((nCmdNum == 1 ? strCmdArray[nCmdNum] + "****\r\n" : strCommandLine) + strResponse + "\r\n");
 			}
 			return strResponse;
 		}

@@ -31,8 +31,8 @@ namespace axAgent.Responder
 
 		public axResponder(string strFileName)
 		{
-			// Created from the default settings' lexicon file name before LoadSettings replaces
-			// them.
+			// Created from the default settings' lexicon file name; LoadSettings builds it again
+			// from the lexicon that the loaded settings name.
 			m_Tagger = new axTagger(m_RespSettings.LexFileName, 1);
 			LoadSettings(strFileName);
 		}
@@ -135,6 +135,7 @@ namespace axAgent.Responder
 				try
 				{
 					m_RespSettings = (axRespSettings) formatter.Deserialize(stream);
+					m_Tagger = new axTagger(m_RespSettings.LexFileName, 1);
 					m_MailSettings = (axMailSettings) formatter.Deserialize(stream);
 					// Relies on MailItemCount having been restored with the settings object, while
 					// the items themselves are added one by one.
@@ -167,9 +168,10 @@ namespace axAgent.Responder
 			}
 			catch (Exception e)
 			{
-				// On failure the knowledge-base settings are not reset and may be partly loaded.
+				// On failure all the settings go back to their defaults.
 				m_RespSettings = new axRespSettings();
 				m_MailSettings = new axMailSettings();
+				m_KBSettings = new axKBSettings();
 			}
 		}
 
@@ -320,7 +322,7 @@ namespace axAgent.Responder
 				objAnswerOut.OriginalText = txtStmt.OriginalText;
 				objAnswerOut.Score = nMaxScore;
 
-				m_outMsg.Add(objAnswerOut);
+				m_outMsg.Add(nFoundIndex, objAnswerOut);
 				m_currMsg.Processed = true;
 			}
 		}

@@ -10,22 +10,24 @@ namespace axAgent.Responder
 		public axTextOutputFormatter(){}
 
 		/// <summary>
-		/// Each Replace changes every occurrence, so only the first answer fills the %S, %C, %Q and
-		/// %A placeholders; later answers find none left.
+		/// Fills the %S, %C, %Q and %A placeholders of the template once for every answer, and
+		/// joins the results.
 		/// </summary>
 		public override string Format(axMailSettingsItem item, axAgent.Tagger.axOutMessage currMsg)
 		{				
-			string strFormatted = item.OutputMsg;
+			string strAnswers = "";
 			System.Collections.IEnumerator itor = currMsg.GetEnumerator();
 			while(itor.MoveNext())
 			{
 				axAgent.Responder.axAnswer answer = (axAgent.Responder.axAnswer) itor.Current;
+				string strFormatted = item.OutputMsg;
 				strFormatted = strFormatted.Replace("%S", answer.OriginalText);
 				strFormatted = strFormatted.Replace("%C", answer.Score.ToString());
 				strFormatted = strFormatted.Replace("%Q", answer.Question);
 				strFormatted = strFormatted.Replace("%A", answer.Answer);
+				strAnswers += strFormatted;
 			}
-			return item.OutputHeader + strFormatted + item.OutputFooter;
+			return item.OutputHeader + strAnswers + item.OutputFooter;
 		}
 	}
 }

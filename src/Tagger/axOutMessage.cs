@@ -7,13 +7,19 @@ namespace axAgent.Tagger
 	{
 		private System.Collections.ArrayList m_arrAnswerList = new System.Collections.ArrayList();
 		private System.Collections.Hashtable m_hashAnswerKeys = new System.Collections.Hashtable();
+		private System.Collections.Hashtable m_hashAnswers = new System.Collections.Hashtable();
 
 		public axOutMessage()
 		{
 		}
 
-		public void Add(axAgent.Responder.axAnswer objAnswer)
+		/// <summary>
+		/// An answer under a key that already has one takes the earlier one's place.
+		/// </summary>
+		public void Add(int nKey, axAgent.Responder.axAnswer objAnswer)
 		{
+			this.m_arrAnswerList.Remove(m_hashAnswers[nKey]);
+			m_hashAnswers[nKey] = objAnswer;
 			this.m_arrAnswerList.Add(objAnswer);
 		}
 

@@ -15,9 +15,10 @@ namespace axAgent.Tagger
 		{
 			axTokens tokens = new axTokens(line, PUNCT);
 			System.Collections.IEnumerator itorToke = tokens.GetEnumerator();
-			string currToken = " ";
+			// The loop appends each token one step late; the empty first one adds nothing.
+			string currToken = "";
 			string prevToken = " ";
-			bool isSpecial = false;
+			bool isSpecial = true;
 			string tokenisedLine =  "";
 			
 			while (itorToke.MoveNext())

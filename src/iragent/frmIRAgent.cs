@@ -30,6 +30,7 @@ namespace iragent
 		private System.Windows.Forms.MenuItem mnuStop;
 		private axAgent.Responder.axResponder	m_Responder = null ;
 		private bool							m_bFirstTime = true ;
+		private bool							m_bStopped = false ;
 		private System.Timers.Timer tmrAgent;
 		private System.Windows.Forms.MenuItem menuItem4;
 		private System.Windows.Forms.MenuItem mnuEditKB;
@@ -631,7 +632,8 @@ namespace iragent
 		{
 			// Disabled before the accounts are walked so a run that takes longer than the interval
 			// is not started again over itself. ReceivePop3 and ExpPop3 turn it back on, so each
-			// started account re-enables the timer when it finishes or fails.
+			// started account re-enables the timer when it finishes or fails, unless Stop was
+			// chosen.
 			tmrAgent.Enabled = false ;
 			ResetTimer() ;
 
@@ -697,8 +699,8 @@ namespace iragent
 			{
 				WriteLog("Error: (" + mailSettings.Name + ") " + expPop.Message) ;
 			}
-			// Polling also resumes after a receive error.
-			tmrAgent.Enabled = true ;
+			// Polling also resumes after a receive error, unless Stop was chosen.
+			tmrAgent.Enabled = !m_bStopped ;
 		}
 
 		private void ReceivePop3(object obj, System.Collections.ArrayList arrMsg)
@@ -773,8 +775,8 @@ namespace iragent
 								WriteLogMsg(outMessage.Body) ;
 									
 								// The message is handed over by reference. The forward below
-								// changes To and ToName on the same object and sends again, so
-								// mailpair.OutMessage ends up showing the forward recipient.
+								// changes To and ToName on the same object, sends again and puts
+								// them back, so mailpair.OutMessage keeps the reply's recipient.
 								smtp.Add(ref outMessage) ;
 								smtp.Send(ms.OutServer, ms.OutPort) ;
 
@@ -787,6 +789,8 @@ namespace iragent
 									outMessage.To	 = ms.ForwardTo ;
 									outMessage.ToName= ms.ForwardToName ;
 									smtp.Send(ms.OutServer, ms.OutPort) ;
+									outMessage.To	 = inMessageObj.From ;
+									outMessage.ToName= inMessageObj.FromName ;
 								}
 							}
 							else 
@@ -837,8 +841,8 @@ namespace iragent
 				WriteLog("ERROR CRITICAL (Please contact technical support) details: " + expGeneral.Message) ;
 			}
 			// Runs on success and after every handled exception, so polling continues after a
-			// failed account.
-			tmrAgent.Enabled = true ;
+			// failed account, unless Stop was chosen.
+			tmrAgent.Enabled = !m_bStopped ;
 		}
 
 		private void WriteLogPop3(string strTextOut)
@@ -893,11 +897,13 @@ namespace iragent
 
 		private void mnuStart_Click(object sender, System.EventArgs e)
 		{
+			m_bStopped = false ;
 			RunAgent() ;
 		}
 
 		private void mnuStop_Click(object sender, System.EventArgs e)
 		{
+			m_bStopped = true ;
 			tmrAgent.Enabled = false ;
 		}
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Diagnostics;
 using System.IO;
+using System.Threading;
 using System.Windows.Forms;
 using axAgent.Mail;
 using axAgent.Responder;
@@ -161,6 +162,60 @@ namespace axAgent.Tests
 				fm.Close();
 				Directory.SetCurrentDirectory(strOld);
 			}
+		}
+
+		[Fact]
+		public void ReceiveNeedsNoHandlers()
+		{
+			string strDir = Directory.CreateDirectory(m_strDir + "bare").FullName + Path.DirectorySeparatorChar;
+			axPop3 pop3 = new axPop3();
+			pop3.Receive("127.0.0.1", 11110, "agent", "secret", strDir);
+			Assert.Equal(2, pop3.Count);
+			pop3.Receive("127.0.0.1", 11110, "agent", "wrong", strDir);
+		}
+
+		[Fact]
+		public void SecondReceiveOnOneReceiverKeepsItsSession()
+		{
+			axPop3 pop3 = new axPop3();
+			pop3.Server = "127.0.0.1";
+			pop3.Port = 11110;
+			pop3.User = "agent";
+			pop3.Pass = "secret";
+			pop3.LocalDir = Directory.CreateDirectory(m_strDir + "twice").FullName + Path.DirectorySeparatorChar;
+			Thread thrSecond = new Thread(new ThreadStart(pop3.Receive));
+			ManualResetEvent evtSecondIn = new ManualResetEvent(false);
+			ManualResetEvent evtFirstDone = new ManualResetEvent(false);
+			int nReceived = 0;
+			Exception expFound = null;
+			// The second receive starts while the first hands on its mail, and holds its
+			// session open until the first has ended.
+			pop3.LogPop3Event += delegate(string strText)
+			{
+				if (Thread.CurrentThread == thrSecond && !evtSecondIn.WaitOne(0))
+				{
+					evtSecondIn.Set();
+					evtFirstDone.WaitOne(2000);
+				}
+			};
+			pop3.RecvPop3Event += delegate(object objTag, ArrayList arrMsg)
+			{
+				if (Thread.CurrentThread == thrSecond)
+				{
+					nReceived = arrMsg.Count;
+					return;
+				}
+				thrSecond.Start();
+				evtSecondIn.WaitOne(10000);
+			};
+			pop3.ExpPop3Event += delegate(object objTag, Exception expPop) { expFound = expPop; };
+			Thread thrFirst = new Thread(new ThreadStart(pop3.Receive));
+			thrFirst.Start();
+			thrFirst.Join();
+			evtFirstDone.Set();
+			thrSecond.Join();
+			Assert.Null(expFound);
+			Assert.Equal(2, nReceived);
 		}
 
 		[Fact]

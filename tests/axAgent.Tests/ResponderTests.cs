@@ -43,6 +43,10 @@ namespace axAgent.Tests
 			Assert.Contains("Statement: How can I reset my password?\r\n",
 				Answer(responder, account, "How can I reset my password?", new axDebugOutputFormatter()));
 
+			string strTwo = Answer(responder, account, "How can I reset my password?\r\nI want to cancel my account today.", new axTextOutputFormatter());
+			Assert.Contains("|Use the reset link on the login page.", strTwo);
+			Assert.Contains("|Write to billing.", strTwo);
+
 			Assert.Null(Answer(responder, account, "The weather is nice.", new axTextOutputFormatter()));
 			Assert.Null(Answer(responder, account, "Can I cancel my account?", new axTextOutputFormatter()));
 			Assert.Contains("Write to billing.", Answer(responder, account, "I want to cancel my account today.", new axTextOutputFormatter()));
