@@ -67,16 +67,15 @@ namespace axAgent.Mail
 		internal axPop3MsgIdMap(SerializationInfo info, StreamingContext context) 
 		{
 			int nCount = info.GetInt32("m_nCount");
-			// The cutoff is 90 hours back, not one day; older ids are dropped on load, so such
-			// mail would count as new again.
-			DateTime yesterday = DateTime.Now.Subtract(new TimeSpan(90, 0, 0));
-			long nYesterday = yesterday.ToFileTime();
+			// The cutoff is 90 hours back; older ids are dropped on load, so such mail would count
+			// as new again.
+			long nCutoff = DateTime.Now.Subtract(new TimeSpan(90, 0, 0)).ToFileTime();
 			for (int i = 0; i < nCount; ++i)
 			{
 				string strId = info.GetString("m_strId" + i.ToString());
 				long nTimeStamp = info.GetInt64("m_nTimeStamp" + i.ToString());
 
-				if (nTimeStamp > nYesterday)
+				if (nTimeStamp > nCutoff)
 				{
 					axPop3MsgId mid = new axPop3MsgId(strId, nTimeStamp);
 					m_arrMsgIds.Add(strId, mid);
@@ -329,7 +328,6 @@ namespace axAgent.Mail
 					ExecCommand(nCmd++, m_strPass);
 					strLine = ExecCommand(nCmd++, "");
 
-					string[] strSplit = new string[1];
 					while (true)
 					{
 						strLine = m_sr.ReadLine();
@@ -342,11 +340,11 @@ namespace axAgent.Mail
 						}
 
 						char[] chSep = {' '};
-						strSplit = strLine.Split(chSep);
+						string[] strSplit = strLine.Split(chSep);
 						// A LIST line is "number size"; the second field is the size.
-						long nJunk = long.Parse(strSplit[1]);// actual size coming from POP3 server.
+						long nSize = long.Parse(strSplit[1]);
 
-						axMailMessage mailMsg = new axMailMessage(nJunk);
+						axMailMessage mailMsg = new axMailMessage(nSize);
 						m_msgList.Add(mailMsg);
 					}
 				
@@ -437,7 +435,7 @@ namespace axAgent.Mail
 		{
 			string strCommandLine = strCmdArray[nCmdNum] + strInput + "\r\n";
 			byte[] outStream = Encoding.ASCII.GetBytes(strCommandLine.ToCharArray());
-			m_ns.Write(outStream, 0, (int) outStream.Length);
+			m_ns.Write(outStream, 0, outStream.Length);
 			string strResponse = m_sr.ReadLine();
 			// Matches "-ERR" anywhere in the reply line, not only at its start.
 			if (strResponse.IndexOf("-ERR") >= 0)

@@ -104,7 +104,7 @@ namespace axAgent.Mail
 			{
 				m_ns = tc.GetStream();
 				m_sr = new StreamReader(m_ns);
-				string strResponse = m_sr.ReadLine();
+				m_sr.ReadLine();
 
 				string strLocalAddress = ((System.Net.IPEndPoint) tc.GetSocket().LocalEndPoint).Address.ToString();
 				ExecCommand(nCmd++, strLocalAddress);
@@ -128,11 +128,11 @@ namespace axAgent.Mail
 					// Reset for every message, so each one runs MAIL FROM, RCPT TO, DATA and body
 					// as commands 4 to 7.
 					nCmd = 4;
-					axMailMessage msg1 = (axMailMessage) itor.Current;
-					ExecCommand(nCmd++, msg1.From);
-					ExecCommand(nCmd++, msg1.To);
+					axMailMessage msg = (axMailMessage) itor.Current;
+					ExecCommand(nCmd++, msg.From);
+					ExecCommand(nCmd++, msg.To);
 					ExecCommand(nCmd++, "");
-					ExecCommand(nCmd++, msg1.GetFormatted());
+					ExecCommand(nCmd++, msg.GetFormatted());
 				}
 				// The last array entry is QUIT.
 				ExecCommand(strCmdArray.Length - 1, "");	
@@ -156,7 +156,7 @@ namespace axAgent.Mail
 		{
 			string strCommandLine = strCmdArray[nCmdNum] + strInput + "\r\n";
 			byte[] outStream = Encoding.ASCII.GetBytes(strCommandLine.ToCharArray());
-			m_ns.Write(outStream, 0, (int) outStream.Length);
+			m_ns.Write(outStream, 0, outStream.Length);
 			string strResponse = m_sr.ReadLine();
 
 			if (LogSmtpEvent != null)
