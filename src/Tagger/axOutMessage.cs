@@ -41,8 +41,8 @@ namespace axAgent.Tagger
 			}
 			else
 			{	
-				int nScore1 = (int) m_hashAnswerKeys[nKey];
-				if (nScore1 < nScore)
+				int nKeptScore = (int) m_hashAnswerKeys[nKey];
+				if (nKeptScore < nScore)
 				{
 					m_hashAnswerKeys.Remove(nKey);
 					m_hashAnswerKeys.Add(nKey, nScore);

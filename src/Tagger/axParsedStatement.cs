@@ -33,15 +33,15 @@ namespace axAgent.Tagger
 			m_bQuestion = right.m_bQuestion;
 		}
 
-		public axParsedWord this[int nindex]
+		public axParsedWord this[int nIndex]
 		{
 			get
 			{
-				return (axParsedWord) m_arrWords[nindex];
+				return (axParsedWord) m_arrWords[nIndex];
 			}
 			set
 			{
-				m_arrWords[nindex] = value;
+				m_arrWords[nIndex] = value;
 			}
 		}
 

@@ -14,18 +14,17 @@ namespace axAgent.Tagger
 		public static string Tokenise(string line)
 		{
 			axTokens tokens = new axTokens(line, PUNCT);
-			System.Collections.IEnumerator itorToke = tokens.GetEnumerator();
+			System.Collections.IEnumerator itor = tokens.GetEnumerator();
 			// The loop appends each token one step late; the empty first one adds nothing.
 			string currToken = "";
 			string prevToken = " ";
 			bool isSpecial = true;
 			string tokenisedLine =  "";
 			
-			while (itorToke.MoveNext())
+			while (itor.MoveNext())
 			{
 				prevToken = currToken;
-				string wordTmp = (string) itorToke.Current;
-				currToken = wordTmp;
+				currToken = (string) itor.Current;
 						
 				if( prevToken == ",") 
 				{
