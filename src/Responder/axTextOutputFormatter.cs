@@ -3,7 +3,7 @@ using System;
 namespace axAgent.Responder
 {
 	/// <summary>
-	/// Summary description for axOutputTextFormatter.
+	/// Summary description for axTextOutputFormatter.
 	/// </summary>
 	public class axTextOutputFormatter : axOutputFormatter
 	{
